@@ -28,34 +28,34 @@ namespace FishListeningToRadio{
         {
             // Arrow keys report through the single-argument NoteAction call, while players two to
             // four pass their PlayerIndex explicitly.
-            if (Keyboard.GetState().IsKeyDown(Keys.Up)) input.NoteAction(FishListeningToRadio.Input.actions.UP);
-            if (Keyboard.GetState().IsKeyDown(Keys.Down)) input.NoteAction(FishListeningToRadio.Input.actions.DOWN);
-            if (Keyboard.GetState().IsKeyDown(Keys.Left)) input.NoteAction(FishListeningToRadio.Input.actions.LEFT);
-            if (Keyboard.GetState().IsKeyDown(Keys.Right)) input.NoteAction(FishListeningToRadio.Input.actions.RIGHT);
+            if (Keyboard.GetState().IsKeyDown(Keys.Up)) input.NoteAction(Input.actions.UP);
+            if (Keyboard.GetState().IsKeyDown(Keys.Down)) input.NoteAction(Input.actions.DOWN);
+            if (Keyboard.GetState().IsKeyDown(Keys.Left)) input.NoteAction(Input.actions.LEFT);
+            if (Keyboard.GetState().IsKeyDown(Keys.Right)) input.NoteAction(Input.actions.RIGHT);
         }
 
         public void PlayerTwo(GameTime gameTime)
         {
-            if (Keyboard.GetState().IsKeyDown(Keys.W)) input.NoteAction(FishListeningToRadio.Input.actions.UP, PlayerIndex.Two);
-            if (Keyboard.GetState().IsKeyDown(Keys.S)) input.NoteAction(FishListeningToRadio.Input.actions.DOWN, PlayerIndex.Two);
-            if (Keyboard.GetState().IsKeyDown(Keys.A)) input.NoteAction(FishListeningToRadio.Input.actions.LEFT, PlayerIndex.Two);
-            if (Keyboard.GetState().IsKeyDown(Keys.D)) input.NoteAction(FishListeningToRadio.Input.actions.RIGHT, PlayerIndex.Two);
+            if (Keyboard.GetState().IsKeyDown(Keys.W)) input.NoteAction(Input.actions.UP, PlayerIndex.Two);
+            if (Keyboard.GetState().IsKeyDown(Keys.S)) input.NoteAction(Input.actions.DOWN, PlayerIndex.Two);
+            if (Keyboard.GetState().IsKeyDown(Keys.A)) input.NoteAction(Input.actions.LEFT, PlayerIndex.Two);
+            if (Keyboard.GetState().IsKeyDown(Keys.D)) input.NoteAction(Input.actions.RIGHT, PlayerIndex.Two);
         }
 
         public void PlayerThree(GameTime gameTime)
         {
-            if (Keyboard.GetState().IsKeyDown(Keys.I)) input.NoteAction(FishListeningToRadio.Input.actions.UP, PlayerIndex.Three);
-            if (Keyboard.GetState().IsKeyDown(Keys.K)) input.NoteAction(FishListeningToRadio.Input.actions.DOWN, PlayerIndex.Three);
-            if (Keyboard.GetState().IsKeyDown(Keys.J)) input.NoteAction(FishListeningToRadio.Input.actions.LEFT, PlayerIndex.Three);
-            if (Keyboard.GetState().IsKeyDown(Keys.L)) input.NoteAction(FishListeningToRadio.Input.actions.RIGHT, PlayerIndex.Three);
+            if (Keyboard.GetState().IsKeyDown(Keys.I)) input.NoteAction(Input.actions.UP, PlayerIndex.Three);
+            if (Keyboard.GetState().IsKeyDown(Keys.K)) input.NoteAction(Input.actions.DOWN, PlayerIndex.Three);
+            if (Keyboard.GetState().IsKeyDown(Keys.J)) input.NoteAction(Input.actions.LEFT, PlayerIndex.Three);
+            if (Keyboard.GetState().IsKeyDown(Keys.L)) input.NoteAction(Input.actions.RIGHT, PlayerIndex.Three);
         }
 
         public void PlayerFour(GameTime gameTime)
         {
-            if (Keyboard.GetState().IsKeyDown(Keys.NumPad8)) input.NoteAction(FishListeningToRadio.Input.actions.UP, PlayerIndex.Four);
-            if (Keyboard.GetState().IsKeyDown(Keys.NumPad2)) input.NoteAction(FishListeningToRadio.Input.actions.DOWN, PlayerIndex.Four);
-            if (Keyboard.GetState().IsKeyDown(Keys.NumPad4)) input.NoteAction(FishListeningToRadio.Input.actions.LEFT, PlayerIndex.Four);
-            if (Keyboard.GetState().IsKeyDown(Keys.NumPad6)) input.NoteAction(FishListeningToRadio.Input.actions.RIGHT, PlayerIndex.Four);
+            if (Keyboard.GetState().IsKeyDown(Keys.NumPad8)) input.NoteAction(Input.actions.UP, PlayerIndex.Four);
+            if (Keyboard.GetState().IsKeyDown(Keys.NumPad2)) input.NoteAction(Input.actions.DOWN, PlayerIndex.Four);
+            if (Keyboard.GetState().IsKeyDown(Keys.NumPad4)) input.NoteAction(Input.actions.LEFT, PlayerIndex.Four);
+            if (Keyboard.GetState().IsKeyDown(Keys.NumPad6)) input.NoteAction(Input.actions.RIGHT, PlayerIndex.Four);
         }
 
 
@@ -75,18 +75,18 @@ namespace FishListeningToRadio{
 
 
             // F is reported as RIGHT with an extra 0.3 value, separate from the arrow-key RIGHT.
-            if (Keyboard.GetState().IsKeyDown(Keys.F)) input.NoteAction(FishListeningToRadio.Input.actions.RIGHT, 0.3f);
-            if (keyboardState.IsKeyDown(Keys.P) && lastKeyboardState.IsKeyUp(Keys.P)) input.NoteAction(FishListeningToRadio.Input.actions.PAUSE);
-            if (keyboardState.IsKeyDown(Keys.Escape) && lastKeyboardState.IsKeyUp(Keys.Escape)) input.NoteAction(FishListeningToRadio.Input.actions.QUIT);
+            if (Keyboard.GetState().IsKeyDown(Keys.F)) input.NoteAction(Input.actions.RIGHT, 0.3f);
+            if (keyboardState.IsKeyDown(Keys.P) && lastKeyboardState.IsKeyUp(Keys.P)) input.NoteAction(Input.actions.PAUSE);
+            if (keyboardState.IsKeyDown(Keys.Escape) && lastKeyboardState.IsKeyUp(Keys.Escape)) input.NoteAction(Input.actions.QUIT);
 
             // F10 has no edge check, so FULLSCREEN is noted on every frame the key stays down.
-            if (Keyboard.GetState().IsKeyDown(Keys.F10)) input.NoteAction(FishListeningToRadio.Input.actions.FULLSCREEN);
+            if (Keyboard.GetState().IsKeyDown(Keys.F10)) input.NoteAction(Input.actions.FULLSCREEN);
             // Enter and Space each give one SELECT per press; holding one does not repeat.
-            if ((Keyboard.GetState().IsKeyDown(Keys.Enter) && lastKeyboardState.IsKeyUp(Keys.Enter)) || (Keyboard.GetState().IsKeyDown(Keys.Space) && lastKeyboardState.IsKeyUp(Keys.Space))) input.NoteAction(FishListeningToRadio.Input.actions.SELECT);
-            if (Keyboard.GetState().IsKeyDown(Keys.RightShift) && lastKeyboardState.IsKeyUp(Keys.RightShift)) input.NoteAction(FishListeningToRadio.Input.actions.SELECT_2);
-            if (Keyboard.GetState().IsKeyDown(Keys.Add)) input.NoteAction(FishListeningToRadio.Input.actions.INCREMENT);
-            if (Keyboard.GetState().IsKeyDown(Keys.Subtract)) input.NoteAction(FishListeningToRadio.Input.actions.DECREMENT);
-            if (Keyboard.GetState().IsKeyDown(Keys.H)) input.NoteAction(FishListeningToRadio.Input.actions.TEST, 0.3f);
+            if ((Keyboard.GetState().IsKeyDown(Keys.Enter) && lastKeyboardState.IsKeyUp(Keys.Enter)) || (Keyboard.GetState().IsKeyDown(Keys.Space) && lastKeyboardState.IsKeyUp(Keys.Space))) input.NoteAction(Input.actions.SELECT);
+            if (Keyboard.GetState().IsKeyDown(Keys.RightShift) && lastKeyboardState.IsKeyUp(Keys.RightShift)) input.NoteAction(Input.actions.SELECT_2);
+            if (Keyboard.GetState().IsKeyDown(Keys.Add)) input.NoteAction(Input.actions.INCREMENT);
+            if (Keyboard.GetState().IsKeyDown(Keys.Subtract)) input.NoteAction(Input.actions.DECREMENT);
+            if (Keyboard.GetState().IsKeyDown(Keys.H)) input.NoteAction(Input.actions.TEST, 0.3f);
 
          
 

@@ -542,9 +542,9 @@ namespace FishListeningToRadio.Scenes
                     {
                         if (fish.state != Fish.states.HOOKED)
                         {
-                            // Only a sinking starfish can be caught. Once Bonked it is no longer
-                            // SINKING, so it scores once.
-                            if (starFish.state == StarFish.states.SINKING)
+                            // Only a walking starfish can be caught. Once Bonked it is no longer
+                            // WALKING, so it scores once.
+                            if (starFish.state == StarFish.states.WALKING)
                             {
                                 if (fish.collisionBox.ToRectangle().Intersects(starFish.collisionBox.ToRectangle()))
                                 {

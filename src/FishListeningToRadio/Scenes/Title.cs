@@ -84,11 +84,11 @@ namespace FishListeningToRadio.Scenes
         {
             FishListeningToRadio game = ((FishListeningToRadio)engine.game);
 
-            foreach (Moon_Engine.Input.InputEvent ie in game.input.inputEvents)
+            foreach (Input.InputEvent ie in game.input.inputEvents)
             {
                 // On the title quit re-shows the overlays; on the instructions it returns to the
                 // title and restarts the image clock.
-                if (ie.type == Moon_Engine.Input.actions.QUIT)
+                if (ie.type == Input.actions.QUIT)
                 {
                     switch (state)
                     {
@@ -104,7 +104,7 @@ namespace FishListeningToRadio.Scenes
 
                     }
                 }
-                if (ie.type == Moon_Engine.Input.actions.SELECT_3)
+                if (ie.type == Input.actions.SELECT_3)
                 {
                     switch (state)
                     {
@@ -112,7 +112,7 @@ namespace FishListeningToRadio.Scenes
                             // Only trial players on the new game entry see the purchase flow, and
                             // without a signed-in gamer with purchase rights the sign-in guide is
                             // shown instead.
-                            if (Guide.IsTrialMode && (menuOverlays.state == MenuOverlays.states.NEW_GAME))
+                            if (Guide.IsTrialMode && (menuOverlays.state == MenuOverlays.states.NONE))
                             {
                                 if (Gamer.SignedInGamers[ie.playerIndex] == null)
                                 {
@@ -131,7 +131,7 @@ namespace FishListeningToRadio.Scenes
                     }
 
                 }
-                if (ie.type == Moon_Engine.Input.actions.SELECT || ie.type == Moon_Engine.Input.actions.START)
+                if (ie.type == Input.actions.SELECT || ie.type == Input.actions.START)
                 {
                     switch (state)
                     {

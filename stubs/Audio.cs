@@ -1,0 +1,45 @@
+// Stand-in for the XNA Framework 3.1 host: silent audio. The XACT files are opened and nothing is played aloud.
+using System;
+using System.IO;
+
+namespace Microsoft.Xna.Framework.Audio
+{
+    public class AudioEngine
+    {
+        /// <summary>The path is taken relative to the program's folder, a backslash as a folder separator; a missing file throws.</summary>
+        public AudioEngine(string settingsFile) { Open(settingsFile); }
+        public void Update() { }
+
+        internal static void Open(string path)
+        {
+            File.OpenRead(Path.Combine(AppContext.BaseDirectory, path.Replace('\\', '/'))).Dispose();
+        }
+    }
+
+    public class WaveBank
+    {
+        public WaveBank(AudioEngine audioEngine, string nonStreamingWaveBankFilename) { AudioEngine.Open(nonStreamingWaveBankFilename); }
+    }
+
+    public class SoundBank
+    {
+        /// <summary>The cue asked for last, for tests to read.</summary>
+        public string LastCuePlayed { get; private set; }
+        public SoundBank(AudioEngine audioEngine, string filename) { AudioEngine.Open(filename); }
+        public void PlayCue(string name) { LastCuePlayed = name; }
+    }
+}
+
+namespace Microsoft.Xna.Framework.Media
+{
+    public class Song { }
+
+    public enum MediaState { Stopped, Playing }
+
+    public static class MediaPlayer
+    {
+        public static bool IsRepeating { get; set; }
+        public static MediaState State { get; private set; }
+        public static void Play(Song song) { State = MediaState.Playing; }
+    }
+}
