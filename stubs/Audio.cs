@@ -34,12 +34,15 @@ namespace Microsoft.Xna.Framework.Media
 {
     public class Song { }
 
-    public enum MediaState { Stopped, Playing }
+    public class MediaQueue
+    {
+        public Song ActiveSong { get; internal set; }
+    }
 
     public static class MediaPlayer
     {
         public static bool IsRepeating { get; set; }
-        public static MediaState State { get; private set; }
-        public static void Play(Song song) { State = MediaState.Playing; }
+        public static MediaQueue Queue { get; } = new MediaQueue();
+        public static void Play(Song song) { Queue.ActiveSong = song; }
     }
 }
