@@ -79,8 +79,7 @@ namespace FishListeningToRadio{
             if (keyboardState.IsKeyDown(Keys.P) && lastKeyboardState.IsKeyUp(Keys.P)) input.NoteAction(Input.actions.PAUSE);
             if (keyboardState.IsKeyDown(Keys.Escape) && lastKeyboardState.IsKeyUp(Keys.Escape)) input.NoteAction(Input.actions.QUIT);
 
-            // F10 has no edge check, so FULLSCREEN is noted on every frame the key stays down.
-            if (Keyboard.GetState().IsKeyDown(Keys.F10)) input.NoteAction(Input.actions.FULLSCREEN);
+            if (keyboardState.IsKeyDown(Keys.F10) && lastKeyboardState.IsKeyUp(Keys.F10)) input.NoteAction(Input.actions.FULLSCREEN);
             // Enter and Space each give one SELECT per press; holding one does not repeat.
             if ((Keyboard.GetState().IsKeyDown(Keys.Enter) && lastKeyboardState.IsKeyUp(Keys.Enter)) || (Keyboard.GetState().IsKeyDown(Keys.Space) && lastKeyboardState.IsKeyUp(Keys.Space))) input.NoteAction(Input.actions.SELECT);
             if (Keyboard.GetState().IsKeyDown(Keys.RightShift) && lastKeyboardState.IsKeyUp(Keys.RightShift)) input.NoteAction(Input.actions.SELECT_2);
