@@ -74,12 +74,20 @@ namespace FishListeningToRadio.Tests
             return line;
         }
 
-        /// <summary>A line turning back at the radio, which is moved under it, hooks the radio.</summary>
+        /// <summary>
+        /// A line turning back at the radio, which is moved under it, hooks the radio; the fish
+        /// are moved out of the line's way.
+        /// </summary>
         public LineNHook HookTheRadio()
         {
             LineNHook line = AddLine(0);
             Ticks(1);
             Radio.pos.X = line.collisionBox.X - 5;
+            foreach (Fish fish in Fishes)
+            {
+                fish.movement.velocity = Vector3.Zero;
+                fish.movement.position.X = line.collisionBox.X > 45 ? 1 : 85;
+            }
             TicksUntil(() => Radio.state == Radio.states.HOOKED);
             return line;
         }

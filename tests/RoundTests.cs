@@ -226,11 +226,13 @@ namespace FishListeningToRadio.Tests
             round.Call("AddStarFish");
             var starFishes = round.Of<System.Collections.Generic.List<StarFish>>("starFishes");
             Assert.Equal(new[] { false, true }, starFishes.Select(star => star.inColor));
-            LineNHook gray = round.AddLine(0);
-            Assert.False(gray.inColor);
-            gray.state = LineNHook.states.DONE;
-            round.EatWorm(fish);
-            Assert.True(round.AddLine(0).inColor);
+            foreach (bool inColor in new[] { false, true })
+            {
+                LineNHook line = round.AddLine(0);
+                Assert.Equal(inColor, line.inColor);
+                line.state = LineNHook.states.DONE;
+                round.EatWorm(fish);
+            }
 
             (int points, System.Func<bool> coloured)[] steps =
             {
