@@ -139,6 +139,7 @@ namespace FishListeningToRadio.Tests
                 round.TicksUntil(() => fish.state != Fish.states.HOOKED);
                 Assert.Equal(life, lives.count);
                 Assert.Equal(life > 0 ? Fish.states.NORMAL : Fish.states.DEAD, fish.state);
+                Assert.Equal(life > 0 ? new Vector3(15, 50, 0) : new Vector3(-100, -100, 0), fish.movement.position);
             }
             round.Ticks(2);
             Assert.Equal(Scenes.InGame.states.FINAL_SCORE, round.State);
