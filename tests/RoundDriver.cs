@@ -24,6 +24,7 @@ namespace FishListeningToRadio.Tests
         }
 
         public T Of<T>(string field) { return Field<T>(scene, field); }
+        public static bool InColor(object part, string field = "inColor") { return Field<bool>(part, field); }
         public void Set(string field, object value)
         {
             typeof(Scenes.InGame).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(scene, value);

@@ -7,8 +7,6 @@ namespace FishListeningToRadio.Tests
     /// <summary>The round's final score, pause, quit question and full-screen switch.</summary>
     public class RoundMenuTests
     {
-        static bool InColor(object part, string field = "inColor") { return GameDriver.Field<bool>(part, field); }
-
         [Fact]
         public void TheFinalScoreCrownsTheBestTotalAndEnterPlaysAgain()
         {
@@ -18,7 +16,7 @@ namespace FishListeningToRadio.Tests
             two.amount = 295;
             round.EatWorm(round.Fishes[1]);
             Background background = round.Background();
-            Assert.True(InColor(background, "colorGround"));
+            Assert.True(RoundDriver.InColor(background, "colorGround"));
 
             round.HookTheRadio();
             round.TicksUntil(() => round.State == Scenes.InGame.states.FINAL_SCORE);
@@ -39,7 +37,7 @@ namespace FishListeningToRadio.Tests
             Assert.Equal(3, round.Liveses[1].count);
             Assert.True(round.engine.vis.isActivated("lives 0"));
             Assert.False(round.engine.vis.isActivated("award star"));
-            Assert.False(InColor(background, "colorGround"));
+            Assert.False(RoundDriver.InColor(background, "colorGround"));
             Assert.Equal(Background.states.NORMAL, background.state);
             Assert.Empty(round.Lines);
             Assert.Equal(Radio.states.NORMAL, round.Radio.state);

@@ -9,8 +9,6 @@ namespace FishListeningToRadio.Tests
     /// <summary>Play in a round: joining, moving, worms, hooks, starfish, the radio and colour.</summary>
     public class RoundTests
     {
-        static bool InColor(object part, string field = "inColor") { return GameDriver.Field<bool>(part, field); }
-
         [Theory]
         [InlineData(Keys.W, 1)]
         [InlineData(Keys.J, 2)]
@@ -207,13 +205,13 @@ namespace FishListeningToRadio.Tests
             Fish fish = round.Fishes[0];
             round.Scores[0].amount = 45;
             round.EatWorm(fish);
-            Assert.True(InColor(round.Liveses[0]));
-            Assert.False(InColor(fish));
+            Assert.True(RoundDriver.InColor(round.Liveses[0]));
+            Assert.False(RoundDriver.InColor(fish));
 
             round.Scores[0].amount = 195;
             round.EatWorm(fish);
-            Assert.True(InColor(fish));
-            Assert.False(InColor(round.Background(), "colorGround"));
+            Assert.True(RoundDriver.InColor(fish));
+            Assert.False(RoundDriver.InColor(round.Background(), "colorGround"));
         }
 
         [Fact]
@@ -237,10 +235,10 @@ namespace FishListeningToRadio.Tests
 
             (int points, System.Func<bool> coloured)[] steps =
             {
-                (300, () => InColor(background, "colorGround")),
-                (500, () => InColor(background, "colorWater")),
-                (700, () => InColor(round.Radio)),
-                (1000, () => InColor(background, "colorSky") && InColor(round.Liveses[2])),
+                (300, () => RoundDriver.InColor(background, "colorGround")),
+                (500, () => RoundDriver.InColor(background, "colorWater")),
+                (700, () => RoundDriver.InColor(round.Radio)),
+                (1000, () => RoundDriver.InColor(background, "colorSky") && RoundDriver.InColor(round.Liveses[2])),
             };
             foreach ((int points, System.Func<bool> coloured) in steps)
             {
