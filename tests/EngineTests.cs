@@ -1,11 +1,14 @@
 using System;
+using System.IO;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Content;
 using Moon_Engine;
+using Moon_Engine.Particles;
 using Xunit;
 
 namespace FishListeningToRadio.Tests
 {
-    /// <summary>The engine rules the jobs rest on: the visual manager's queues, movement and fades.</summary>
+    /// <summary>The engine rules the jobs rest on: the visual manager's queues, movement, fades, the camera, particles and fitted images.</summary>
     public class EngineTests
     {
         static readonly GameTime frame = new GameTime(TimeSpan.Zero, TimeSpan.FromSeconds(1 / 60.0));
@@ -44,6 +47,62 @@ namespace FishListeningToRadio.Tests
             vis.Update(frame);
             Assert.Equal(1, b.updates);
             Assert.False(vis.isActivated("b"));
+
+            vis.activate("b");
+            vis.register("c", new Probe());
+            vis.register("d", new Probe());
+            vis.activate("c");
+            b.onUpdate = () => { vis.deactivate_all(); vis.activate("d"); };
+            vis.Update(frame);
+            Assert.False(vis.isActivated("b"));
+            Assert.True(vis.isActivated("d"));
+        }
+
+        [Fact]
+        public void CameraMovesRebuildTheViewAndTheTunnelKeepsItsFollowDistance()
+        {
+            Camera camera = new MoonEngine(new Game()).camera;
+            camera.Initialize();
+            camera.MoveXZ(5);
+            Assert.Equal(Matrix.CreateLookAt(camera.Eye, camera.Center, camera.Up), camera.View);
+
+            Movement followed = new Movement();
+            followed.position = new Vector3(0, 0, 200);
+            camera.SetFollow(followed);
+            camera.SetFollowDistance(new Vector3(0, 0, 50));
+            camera.Update(frame);
+            Assert.Equal(250, camera.Eye.Z);
+        }
+
+        [Fact]
+        public void ParticlesExpireAndAreCountedAcrossTheQueuesWrap()
+        {
+            GameDriver driver = new GameDriver();
+            string folder = Directory.CreateTempSubdirectory().FullName;
+            File.WriteAllText(Path.Combine(folder, "effect.fx"), "");
+            File.Copy(Path.Combine(AppContext.BaseDirectory, "Content", "radio.png"), Path.Combine(folder, "dust.png"));
+            ParticleManager particles = new ParticleManager(driver.engine, "effect");
+            particles.settings.MaxParticles = 4;
+            particles.LoadContent(new ContentManager { RootDirectory = folder });
+            GameTime late = new GameTime(TimeSpan.Zero, TimeSpan.FromSeconds(2));
+
+            for (int i = 0; i < 3; i++) { Assert.True(particles.AddParticle(Vector3.Zero, Vector3.Zero)); }
+            particles.Draw(frame);
+            particles.Update(late);
+            Assert.Equal(0, particles.ParticleCount);
+
+            for (int i = 0; i < 3; i++) { particles.Draw(frame); }
+            particles.Update(frame);
+            Assert.True(particles.AddParticle(Vector3.Zero, Vector3.Zero));
+            Assert.Equal(1, particles.ParticleCount);
+        }
+
+        [Fact]
+        public void AFittedImageStaysInsideTheViewport()
+        {
+            guiTools gui = new MoonEngine(new Game()).gui;
+            Assert.Equal(new Vector2(960, 720), gui.resizeKeepAspectRatio(new Vector2(800, 600), new Vector2(1280, 720)));
+            Assert.Equal(new Vector2(1280, 640), gui.resizeKeepAspectRatio(new Vector2(1000, 500), new Vector2(1280, 720)));
         }
 
         [Fact]

@@ -386,6 +386,7 @@ namespace Moon_Engine
 		public void SetFollowDistance(Vector3 distance)
 		{
 			desiredFollowDistance = distance;
+			followDistance = distance;
 		}
 
 
@@ -612,7 +613,7 @@ namespace Moon_Engine
             direction.Normalize(); // we only want to move x or z
             eye = eye + direction * distance; // move eye
             center = center + direction * distance; // move center
-
+            ComputeView();
         }
         #endregion
     }

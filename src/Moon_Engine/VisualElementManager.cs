@@ -145,16 +145,18 @@ namespace Moon_Engine
         /// <summary>
         /// Setting running_update here sends every deactivate into the queue, because removing from
         /// activated_renderables inside this foreach would break the enumeration. The queue is
-        /// applied on the next Update.
+        /// applied on the next Update. The flag is put back as it was, so a call from inside Update
+        /// leaves the rest of that loop queueing too.
         /// </summary>
         public void deactivate_all()
         {
+            bool was_running_update = running_update;
             running_update = true;
             foreach (String name in activated_renderables)
             {
                 deactivate(name);
             }
-            running_update = false;
+            running_update = was_running_update;
         }
 
         private void SortRenderablesByDistance()

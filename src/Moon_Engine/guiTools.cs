@@ -97,9 +97,8 @@ namespace Moon_Engine
 
             float halfWidth = (size.X / 2);
 
-            // The image is centred vertically only and always starts at x = 0. The integer
-            // division rounds down odd heights.
-            spriteBatch.Draw(texture,new Rectangle(0,top,(int)size.X,(int)size.Y),color);
+            // The image is centred both ways. The integer division rounds down odd heights.
+            spriteBatch.Draw(texture,new Rectangle((int)(left - halfWidth),top,(int)size.X,(int)size.Y),color);
 
         }
 
@@ -136,12 +135,12 @@ namespace Moon_Engine
         public Vector2 resizeKeepAspectRatio(Vector2 source, Vector2 target)
         {
 
-            // Sources wider than tall are fitted to the target width, others to the target height,
-            // and the other axis is not checked. Example: 800x600 into 1280x720 gives 1280x960.
+            // Sources wider than the target's aspect are fitted to the target width, others to the
+            // target height. Example: 800x600 into 1280x720 gives 960x720.
             Vector2 output = new Vector2(0,0);
             float ratio;
             //shrink the X
-            if (source.X > source.Y)
+            if (source.X / source.Y > target.X / target.Y)
             {
                 
                 ratio = source.X / target.X;
@@ -188,7 +187,7 @@ namespace Moon_Engine
         private void drawLine(string text, Vector2 pos, float size, Color color, SpriteEffects effect)
         {
             
-            spriteBatch.DrawString(this.currentFont, text, this.relativePosition(pos), color,0,new Vector2(0,0),this.zoomPercent(new Vector2(size,size)),SpriteEffects.None,0);
+            spriteBatch.DrawString(this.currentFont, text, this.relativePosition(pos), color,0,new Vector2(0,0),this.zoomPercent(new Vector2(size,size)),effect,0);
         }
 
         public Vector2 relativePosition(Vector2 percent)

@@ -237,7 +237,7 @@ namespace Moon_Engine.Particles
                 {
                     return firstFreeParticle - firstActiveParticle;
                 }
-                if ((firstFreeParticle > 0) && (firstActiveParticle != firstFreeParticle))
+                if (firstActiveParticle != firstFreeParticle)
                 {
                     return (particles.Length - firstActiveParticle) + firstFreeParticle;
                 }
@@ -514,8 +514,6 @@ namespace Moon_Engine.Particles
         /// </summary>
         public bool AddParticle(Vector3 position, Vector3 velocity)
         {
-            // Increments on every call, including calls that fail for lack of space.
-            targetNumber++;
             // Figure out where in the circular queue to allocate the new particle.
             int nextFreeParticle = firstFreeParticle + 1;
 
