@@ -9,6 +9,7 @@ namespace Microsoft.Xna.Framework.Audio
         /// <summary>The path is taken relative to the program's folder, a backslash as a folder separator; a missing file throws.</summary>
         public AudioEngine(string settingsFile) { Open(settingsFile); }
         public void Update() { }
+        public void Dispose() { }
 
         internal static void Open(string path)
         {
@@ -19,6 +20,7 @@ namespace Microsoft.Xna.Framework.Audio
     public class WaveBank
     {
         public WaveBank(AudioEngine audioEngine, string nonStreamingWaveBankFilename) { AudioEngine.Open(nonStreamingWaveBankFilename); }
+        public void Dispose() { }
     }
 
     public class SoundBank
@@ -27,6 +29,7 @@ namespace Microsoft.Xna.Framework.Audio
         public string LastCuePlayed { get; private set; }
         public SoundBank(AudioEngine audioEngine, string filename) { AudioEngine.Open(filename); }
         public void PlayCue(string name) { LastCuePlayed = name; }
+        public void Dispose() { }
     }
 }
 

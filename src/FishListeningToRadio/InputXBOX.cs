@@ -45,12 +45,13 @@ namespace FishListeningToRadio
             PlayerIndex index = PlayerIndex.One;
             for (int i = 0; i < 4; i++)
             {
-                if (GamePad.GetState(index).IsConnected)
+                GamePadState gamePadState = GamePad.GetState(index);
+                if (gamePadState.IsConnected)
                 {
-                    readGamePad(gameTime, GamePad.GetState(index), i);
+                    readGamePad(gameTime, gamePadState, i);
                     // Stored only for connected pads, so a pad that reconnects compares against
                     // its state from before it dropped.
-                    lastGamePadState[i] = GamePad.GetState(index);
+                    lastGamePadState[i] = gamePadState;
                 }
                 index = ++index;
             }

@@ -142,6 +142,10 @@ namespace FishListeningToRadio.Scenes
             lines.Clear();
 
             radio.Reset();
+
+            soundBank.Dispose();
+            waveBank.Dispose();
+            audioEngine.Dispose();
         }
 
         public override void Initialize()
@@ -632,6 +636,11 @@ namespace FishListeningToRadio.Scenes
             background.SwitchWaterToGray();
             background.SwitchGroundToGray();
             lines.Clear();
+            foreach (StarFish starFish in starFishes)
+            {
+                starFish.RemoveFromVis();
+            }
+            starFishes.Clear();
             radio.SwitchToGray();
             radio.Reset();
             // Spawn chances go back to their field starting values for the new round.
