@@ -80,9 +80,7 @@ namespace FishListeningToRadio
         }
         public override void Update(GameTime gameTime)
         {
-            float deltaTime;
             float gameTimeTotal;
-            deltaTime = (float)gameTime.ElapsedGameTime.TotalSeconds;
             gameTimeTotal = (float)gameTime.TotalGameTime.TotalSeconds;
 
             pos = positions[currentPositionIndex];

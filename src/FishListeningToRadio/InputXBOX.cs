@@ -37,7 +37,7 @@ namespace FishListeningToRadio
                 }
                 // Steps PlayerIndex One through Four; the loop runs exactly four times so it never
                 // passes Four.
-                index = ++index;
+                index++;
             }
         }
         public void Update(GameTime gameTime)
@@ -53,7 +53,7 @@ namespace FishListeningToRadio
                     // its state from before it dropped.
                     lastGamePadState[i] = gamePadState;
                 }
-                index = ++index;
+                index++;
             }
         }
         /// <summary>

@@ -46,9 +46,6 @@ namespace FishListeningToRadio
 
         public override void Update(GameTime gameTime)
         {
-            float deltaTime;
-            deltaTime = (float)gameTime.ElapsedGameTime.TotalSeconds;
-
             FishListeningToRadio game = (FishListeningToRadio)engine.game;
             foreach (Input.InputEvent e in game.input.inputEvents)
             {

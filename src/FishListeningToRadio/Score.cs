@@ -113,8 +113,6 @@ namespace FishListeningToRadio
         }
         public override void Update(GameTime gameTime)
         {
-            float gameSpeed = (float)gameTime.ElapsedGameTime.TotalSeconds;
-
             base.Update(gameTime);
 
         }

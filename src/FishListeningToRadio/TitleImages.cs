@@ -99,7 +99,7 @@ namespace FishListeningToRadio
                     engine.gui.image(titleImage, new Vector2(35, 30), 100, new Color(255, 255, 255, fade.Evaluate(clock)));
                     break;
                 case states.INSTRUCTIONS:
-                    engine.gui.image(instructionsImage, new Vector2(00, 00), 100, new Color(255, 255, 255, fade.Evaluate(clock)));
+                    engine.gui.image(instructionsImage, new Vector2(0, 0), 100, new Color(255, 255, 255, fade.Evaluate(clock)));
                     break;
                 case states.CREDITS:
                     engine.gui.image(credits, new Vector2(29, 25), 100, new Color(255, 255, 255, fade.Evaluate(clock)));

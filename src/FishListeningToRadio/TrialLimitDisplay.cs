@@ -35,8 +35,6 @@ namespace FishListeningToRadio
 
         public override void Update( GameTime gameTime)
         {
-            float elapsed = (float)gameTime.ElapsedGameTime.TotalSeconds;
-
             base.Update(gameTime);
         }
         public override void Draw2D( SpriteBatch spriteBatch, GameTime gameTime)

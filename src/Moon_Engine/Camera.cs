@@ -200,8 +200,6 @@ namespace Moon_Engine
 		/// <param name="gameTime">Provides a snapshot of timing values.</param>
 		public void Update(GameTime gameTime)
 		{
-			float elapsed = (float)gameTime.ElapsedGameTime.TotalSeconds;
-
 			// Previous positions are saved before the mode moves the camera, so callers can
 			// compare frames.
 			lastCenter = Center;
@@ -304,15 +302,9 @@ namespace Moon_Engine
 
         private void tunnel(GameTime gameTime)
         {
-            
-
-            float elapsed = (float)gameTime.ElapsedGameTime.TotalSeconds;
-
 			if (movementToFollow != null)
 			{
-				Vector3 offset = Vector3.Zero;
-
-				offset = new Vector3(0, 0, -100);
+				Vector3 offset = new Vector3(0, 0, -100);
 				// The camera looks at a point 100 units ahead along -Z of the followed object.
 				Center = movementToFollow.position + offset;
 

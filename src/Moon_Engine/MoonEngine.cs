@@ -51,12 +51,10 @@ namespace Moon_Engine
         ///</summary>   
         public GraphicsDeviceManager CreateGraphicsDeviceManager()
         {
-            // The stored field is typed as the base manager; the cast just below relies on it
-            // holding MyGraphicsDeviceManager.
-            graphicsDeviceManager = new MyGraphicsDeviceManager(game);
-            MyGraphicsDeviceManager graphicsDeviceManagerWithExtraFunctions = (MyGraphicsDeviceManager)graphicsDeviceManager;
+            MyGraphicsDeviceManager myGraphicsDeviceManager = new MyGraphicsDeviceManager(game);
+            graphicsDeviceManager = myGraphicsDeviceManager;
 
-            graphicsDeviceManagerWithExtraFunctions.SetBestAvailableForXBOX();
+            myGraphicsDeviceManager.SetBestAvailableForXBOX();
             return graphicsDeviceManager;
         }
 

@@ -93,7 +93,7 @@ namespace Moon_Engine
 
             top = (int)((windowHeight / 2) - (size.Y / 2));
 
-            int left = (int)(windowWidth / 2);
+            int left = windowWidth / 2;
 
             float halfWidth = (size.X / 2);
 
@@ -107,19 +107,12 @@ namespace Moon_Engine
             int windowWidth;
             int windowHeight;
             Vector2 size;
-            int top;
 
 
 
             windowWidth = engine.game.GraphicsDevice.Viewport.Width;
             windowHeight = engine.game.GraphicsDevice.Viewport.Height;
             size = this.resizeKeepAspectRatio(new Vector2(texture.Width, texture.Height), new Vector2(windowWidth, windowHeight));
-
-            top = (int)((windowHeight / 2) - (size.Y / 2));
-
-            int left = (int)(windowWidth / 2);
-
-            float halfWidth = (size.X / 2);
 
             Vector2 relativePos = this.relativePosition(pos);
 
@@ -163,14 +156,13 @@ namespace Moon_Engine
         {
             // Returns the number of lines drawn. An empty string still draws one empty line.
             string[] lines = text.Split('\n');
-            float newsize = size;
             int l = 0;
             float offset = 0.0f;
             foreach (string line in lines)
             {
                 // Each line is placed size/10 percent of the viewport height below the previous
                 // one, e.g. size 100 gives a 10% step.
-                offset = ((float)l) * ((float)size / 10.0f);
+                offset = l * (size / 10.0f);
                 // Leading whitespace is dropped from every line.
                 this.drawLine(line.TrimStart( ), new Vector2(pos.X, pos.Y + offset), size, color,effect);
                 l++;
@@ -199,7 +191,7 @@ namespace Moon_Engine
             windowHeight = engine.game.GraphicsDevice.Viewport.Height;
             
             // Example: (10,14) on a 1280x720 viewport gives (128, 100.8) pixels.
-            Vector2 output = new Vector2((float)percent.X * (float)windowWidth / 100.0f, (float)percent.Y * (float)windowHeight / 100.0f);
+            Vector2 output = new Vector2(percent.X * windowWidth / 100.0f, percent.Y * windowHeight / 100.0f);
             return output;
         }
 
@@ -212,19 +204,16 @@ namespace Moon_Engine
 
             // X and Y scale independently, so viewports that aren't 16:10 stretch sprites.
             // Example: 100 on 1280x720 gives (0.667, 0.6).
-            Vector2 output = new Vector2((float)percent.X * (float)engine.game.GraphicsDevice.Viewport.Width /land_width /100.0f, (float)percent.Y * (float)engine.game.GraphicsDevice.Viewport.Height/land_height/100.0f);
+            Vector2 output = new Vector2(percent.X * engine.game.GraphicsDevice.Viewport.Width /land_width /100.0f, percent.Y * engine.game.GraphicsDevice.Viewport.Height/land_height/100.0f);
             return output;
         }
 
         public Vector2 zoomPercent2(Vector2 percent)
         {
             Vector2 output;
-            float windowWidth = engine.game.GraphicsDevice.Viewport.Width;
-            float windowHeight = engine.game.GraphicsDevice.Viewport.Height;
 
-            Vector2 p = new Vector2((float)percent.X / (float)engine.game.GraphicsDevice.Viewport.AspectRatio / 100.0f, (float)percent.Y / (float)engine.game.GraphicsDevice.Viewport.AspectRatio / 100.0f);
             // Only percent/100 is returned, whatever the viewport, e.g. 100 gives 1.0.
-            output = new Vector2((float)percent.X / 100.0f, (float)percent.Y / 100.0f);
+            output = new Vector2(percent.X / 100.0f, percent.Y / 100.0f);
             return output;
         }
 

@@ -576,7 +576,7 @@ namespace FishListeningToRadio.Scenes
         {
             // Ranks by total, not amount. A strict less-than keeps the lower index on ties, and
             // player 0 wins if every total is zero.
-            PlayerIndex winnerIndex = (PlayerIndex)0;
+            PlayerIndex winnerIndex = PlayerIndex.One;
             int score = 0;
             foreach (Score sc in scores)
             {

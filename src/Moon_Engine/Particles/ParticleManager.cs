@@ -96,14 +96,12 @@ namespace Moon_Engine.Particles
         /// </summary>
         public void SetParameter(string param, Vector3 value)
         {
-            var parameters = particleEffect.Parameters;
-            parameters[param].SetValue(value);
+            particleEffect.Parameters[param].SetValue(value);
         }
 
         public void SetParameter(string param, int value)
         {
-            var parameters = particleEffect.Parameters;
-            parameters[param].SetValue(value);
+            particleEffect.Parameters[param].SetValue(value);
         }
         #endregion
 
@@ -326,7 +324,7 @@ namespace Moon_Engine.Particles
 
             // Restore the vertex buffer contents if the graphics device was lost.
             if (vertexBuffer.IsContentLost)
-                ((VertexBuffer)vertexBuffer).SetData(particles);
+                vertexBuffer.SetData(particles);
 
             // If there are any particles waiting in the newly added queue,
             // we'd better upload them to the GPU ready for drawing.
