@@ -76,7 +76,7 @@ namespace FishListeningToRadio
         private float speed = 100f; // units per second
 
 
-        private int bytesWhileEating = 1;
+        private int bitesWhileEating = 1;
         private float biteDuration = 0.3f; // how long the fish stays happy, also the amount of total RADIO the fish gets in a bite
 
         /// <summary>
@@ -301,7 +301,7 @@ namespace FishListeningToRadio
                     biteClock += elapsedTime;
 
                     // when it reaches the duration in which the fish remains happy, change back to a normal state
-                    if (biteClock >= bytesWhileEating * biteDuration)
+                    if (biteClock >= bitesWhileEating * biteDuration)
                     {
                         state = states.NORMAL;
                     }

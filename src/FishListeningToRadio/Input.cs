@@ -62,14 +62,14 @@ namespace FishListeningToRadio
 
                         // The cast throws unless the engine's device manager is a
                         // MyGraphicsDeviceManager.
-                        MyGraphicsDeviceManager dep = (MyGraphicsDeviceManager)engine.graphicsDeviceManager;
-                        dep.UseDesktopResolutionWindow();
+                        MyGraphicsDeviceManager deviceManager = (MyGraphicsDeviceManager)engine.graphicsDeviceManager;
+                        deviceManager.UseDesktopResolutionWindow();
 
                     }
                     else
                     {
-                        MyGraphicsDeviceManager dep = (MyGraphicsDeviceManager)engine.graphicsDeviceManager;
-                        dep.UseDesktopResolutionFullscreen();
+                        MyGraphicsDeviceManager deviceManager = (MyGraphicsDeviceManager)engine.graphicsDeviceManager;
+                        deviceManager.UseDesktopResolutionFullscreen();
 
                     }
                     // Resolution changes take effect only once ApplyChanges runs.

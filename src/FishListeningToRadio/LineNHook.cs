@@ -175,13 +175,13 @@ namespace FishListeningToRadio
         {
             // The grey worm and the coloured worm are drawn with complementary alphas, so together
             // they cross-fade.
-            Color c = new Color(255, 255, 255, (percentColor / 100));
-            Color c2 = new Color(255, 255, 255, 1-(percentColor / 100));
+            Color color = new Color(255, 255, 255, (percentColor / 100));
+            Color grayColor = new Color(255, 255, 255, 1-(percentColor / 100));
             engine.gui.image(hook, pos, 100, Color.White);
             if (hasWorm)
             {
-                engine.gui.image(worm, hookPoint, 100, c2);
-                engine.gui.image(worm_color, hookPoint, 100, c);
+                engine.gui.image(worm, hookPoint, 100, grayColor);
+                engine.gui.image(worm_color, hookPoint, 100, color);
             }
             
         }

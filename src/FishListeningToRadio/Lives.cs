@@ -127,22 +127,22 @@ namespace FishListeningToRadio
 
         public override void Draw2D(SpriteBatch spriteBatch, GameTime gameTime)
         {
-            // gray carries percentColor / 100 and goes to the _color textures. color carries the
-            // remainder for the plain ones.
-            Color gray = new Color(255, 255, 255, percentColor / 100);
-            Color color = new Color(255, 255, 255, (1 - percentColor / 100));
+            // color carries percentColor / 100 and goes to the _color textures. grayColor carries
+            // the remainder for the plain ones.
+            Color color = new Color(255, 255, 255, percentColor / 100);
+            Color grayColor = new Color(255, 255, 255, (1 - percentColor / 100));
 
             // A playing player with no lives left gets nothing drawn. A player who isn't playing
             // gets the prompt.
             if(isPlaying && count > 0)
             {
-                engine.gui.image(currentLifeIndicator, new Vector2(positions[((int)playerIndex)].X, positions[((int)playerIndex)].Y),100, color);
-                engine.gui.image(currentLifeIndicator_color, new Vector2(positions[((int)playerIndex)].X, positions[((int)playerIndex)].Y), 100, gray);
+                engine.gui.image(currentLifeIndicator, new Vector2(positions[((int)playerIndex)].X, positions[((int)playerIndex)].Y),100, grayColor);
+                engine.gui.image(currentLifeIndicator_color, new Vector2(positions[((int)playerIndex)].X, positions[((int)playerIndex)].Y), 100, color);
             }
             else if(!isPlaying)
             {
-                engine.gui.image(press_a, new Vector2(positions[((int)playerIndex)].X, positions[((int)playerIndex)].Y),100, color);
-                engine.gui.image(press_a_color, new Vector2(positions[((int)playerIndex)].X, positions[((int)playerIndex)].Y),100, gray);
+                engine.gui.image(press_a, new Vector2(positions[((int)playerIndex)].X, positions[((int)playerIndex)].Y),100, grayColor);
+                engine.gui.image(press_a_color, new Vector2(positions[((int)playerIndex)].X, positions[((int)playerIndex)].Y),100, color);
             }
         }
 

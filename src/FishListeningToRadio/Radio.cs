@@ -167,10 +167,10 @@ namespace FishListeningToRadio
         {
             // The two alphas always sum to 1, so the gray layer drawn first and the color layer on
             // top crossfade without brightening.
-            Color c = new Color(255, 255, 255, percentColor / 100);
-            Color d = new Color(255, 255, 255, 1f - (percentColor / 100));
-            engine.gui.image(radio, pos, zoomPercent, d);
-            engine.gui.image(radio_color, pos, zoomPercent, c);
+            Color color = new Color(255, 255, 255, percentColor / 100);
+            Color grayColor = new Color(255, 255, 255, 1f - (percentColor / 100));
+            engine.gui.image(radio, pos, zoomPercent, grayColor);
+            engine.gui.image(radio_color, pos, zoomPercent, color);
         }
     }
 }

@@ -173,19 +173,19 @@ namespace FishListeningToRadio
 
         public override void Draw2D( SpriteBatch spriteBatch, GameTime gameTime){
             // The Color float constructor wants alpha between 0 and 1, so the percentage is
-            // divided by 100; at 30 percent, unColored has alpha 0.3 and colored 0.7.
-            Color unColored = new Color(255, 255, 255, percentColor / 100);
-            Color colored = new Color(255, 255, 255, 1-(percentColor / 100));
+            // divided by 100; at 30 percent, color has alpha 0.3 and grayColor 0.7.
+            Color color = new Color(255, 255, 255, percentColor / 100);
+            Color grayColor = new Color(255, 255, 255, 1-(percentColor / 100));
             // Nothing is drawn in DONE.
             switch (state)
             {
                 case states.WALKING:
-                    engine.gui.image(normal_texture, pos, 100, colored);
-                    engine.gui.image(normal_texture_color, pos, 100, unColored);
+                    engine.gui.image(normal_texture, pos, 100, grayColor);
+                    engine.gui.image(normal_texture_color, pos, 100, color);
                     break;
                 case states.SURPRISED:
-                    engine.gui.image(surprised_texture, pos, 100, colored);
-                    engine.gui.image(surprised_texture_color, pos, 100, unColored);
+                    engine.gui.image(surprised_texture, pos, 100, grayColor);
+                    engine.gui.image(surprised_texture_color, pos, 100, color);
                     break;
                 
             }

@@ -333,7 +333,7 @@ namespace Moon_Engine
 		{
             // Drag factor from frame time; at 60 fps it is about 0.983, and a frame of one second
             // or longer stops or reverses the velocity.
-            float colorizeRateElapsed = 1 - (float)gameTime.ElapsedGameTime.TotalSeconds;
+            float dragFactor = 1 - (float)gameTime.ElapsedGameTime.TotalSeconds;
                 
             nudgeVelocity += ((nudgeForce + nudgeCenteringForce) * (float)gameTime.ElapsedGameTime.TotalSeconds);
 			nudgeOffset += (nudgeVelocity * (float)gameTime.ElapsedGameTime.TotalSeconds);
@@ -341,9 +341,9 @@ namespace Moon_Engine
 			// to zero acts.
 			nudgeForce = Vector3.Zero;
 			nudgeCenteringForce = new Vector3(-nudgeOffset.X, -nudgeOffset.Y, -nudgeOffset.Z);
-			nudgeVelocity.X *= colorizeRateElapsed;
-			nudgeVelocity.Y *= colorizeRateElapsed;
-			nudgeVelocity.Z *= colorizeRateElapsed;
+			nudgeVelocity.X *= dragFactor;
+			nudgeVelocity.Y *= dragFactor;
+			nudgeVelocity.Z *= dragFactor;
 			
 			// Each axis is clamped to nudgeMax keeping its sign, so an offset of -14 becomes -10.
 			if (Math.Abs(nudgeOffset.X) > nudgeMax.X)

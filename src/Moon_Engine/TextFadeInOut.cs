@@ -127,9 +127,9 @@ namespace Moon_Engine
         {
             // The channels are converted to 0..1 floats so the fade curve can supply alpha. The
             // text is drawn as given, with no number-font conversion here.
-            Color chapterColor = new Color(color.R / 255.0f, color.G / 255.0f, color.B / 255.0f,fade.Evaluate(clock));
+            Color fadedColor = new Color(color.R / 255.0f, color.G / 255.0f, color.B / 255.0f,fade.Evaluate(clock));
 
-            engine.gui.text(text,pos,size,chapterColor);
+            engine.gui.text(text,pos,size,fadedColor);
 
 
         }

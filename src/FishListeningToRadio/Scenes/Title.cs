@@ -82,7 +82,7 @@ namespace FishListeningToRadio.Scenes
 
         public override void Update(GameTime gameTime)
         {
-            FishListeningToRadio game = ((FishListeningToRadio)engine.game);
+            FishListeningToRadio game = (FishListeningToRadio)engine.game;
 
             foreach (Input.InputEvent ie in game.input.inputEvents)
             {

@@ -47,8 +47,8 @@ namespace FishListeningToRadio.Scenes
                 engine.InitializeScene(t);
             }
 
-            FishListeningToRadio f2radio = (FishListeningToRadio)engine.game;
-            foreach (Input.InputEvent e in f2radio.input.inputEvents)
+            FishListeningToRadio game = (FishListeningToRadio)engine.game;
+            foreach (Input.InputEvent e in game.input.inputEvents)
             {
                 if (e.type == Input.actions.QUIT)
                 {

@@ -33,7 +33,7 @@ namespace Moon_Engine.Particles
         EffectParameter effectViewportHeightParameter;
         EffectParameter effectTimeParameter;
 
-        // Shared index into the particles array, specifying which particle to look at next when products, etc. They may wrap around to zero
+        // Indices into the circular particles array; each one wraps around to zero
         int firstActiveParticle;
         /// <summary>
         /// Slots from firstNewParticle up to firstFreeParticle have been filled in the array but
@@ -47,7 +47,7 @@ namespace Moon_Engine.Particles
         /// </summary>
         int firstRetiredParticle;
 
-        // Shared time index, recorded each time we add a new particle, so we know how old it is. usually something like gameTime.ElapsedGameTime
+        // Running total of seconds, recorded in each new particle so we know how old it is
         float currentTime;
 
         /// <summary>
@@ -82,10 +82,10 @@ namespace Moon_Engine.Particles
             // Must come after content is assigned, since LoadParticleEffect loads through it.
             LoadParticleEffect();
             vertexDeclaration = new VertexDeclaration(engine.game.GraphicsDevice, Vertex.VertexElements);
-            int sizeOfVertex = Vertex.SizeInBytes * particles.Length;
+            int bufferSizeInBytes = Vertex.SizeInBytes * particles.Length;
             // The size is in bytes, e.g. 1000 particles at a 32-byte stride gives 32000. Points
             // matches the PointList draws.
-            vertexBuffer = new DynamicVertexBuffer(engine.game.GraphicsDevice, sizeOfVertex, BufferUsage.WriteOnly | BufferUsage.Points);
+            vertexBuffer = new DynamicVertexBuffer(engine.game.GraphicsDevice, bufferSizeInBytes, BufferUsage.WriteOnly | BufferUsage.Points);
         }
         #endregion
 
