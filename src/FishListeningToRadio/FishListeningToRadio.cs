@@ -71,7 +71,7 @@ namespace FishListeningToRadio
             engine.LoadContent();
             // The custom font is set after engine.LoadContent so it replaces whatever the engine
             // loaded.
-            Microsoft.Xna.Framework.Graphics.SpriteFont numbersFont = engine.game.Content.Load<Microsoft.Xna.Framework.Graphics.SpriteFont>("numbersSpriteFont");
+            SpriteFont numbersFont = engine.game.Content.Load<SpriteFont>("numbersSpriteFont");
             engine.gui.SetCustomFont(numbersFont);
         }
 

@@ -19,8 +19,8 @@ namespace FishListeningToRadio
         Texture2D buy;
         Texture2D credits;
 
-        Moon_Engine.TimedColorFade fade;
-        Moon_Engine.TimedColorFade fade2;
+        TimedColorFade fade;
+        TimedColorFade fade2;
 
         public states state;
         
@@ -43,9 +43,9 @@ namespace FishListeningToRadio
 
             this.distanceFromCamera = 0;
 
-            fade = new Moon_Engine.TimedColorFade(fadeInStart, fadeInLength, hold, fadeOutLength);
+            fade = new TimedColorFade(fadeInStart, fadeInLength, hold, fadeOutLength);
             // The prompt fades in two seconds after the main image.
-            fade2 = new Moon_Engine.TimedColorFade(fadeInStart + 2.0f, fadeInLength, hold, fadeOutLength);
+            fade2 = new TimedColorFade(fadeInStart + 2.0f, fadeInLength, hold, fadeOutLength);
         }
 
 
